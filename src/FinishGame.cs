@@ -251,9 +251,8 @@ public class FinishGame : MonoBehaviour
 
                 // we dont want to call the AddGame and AddPrediction twice so we only run once after the first connection
                 Debug.Log("alreadyFInished: " + GlobalVariablesManager.alreadyFinished);
-                // The alreadyFinished flag is global and stays set across scenes, so the game and
-                // prediction tables are built only once per run. Later finishes resend the same
-                // sessionFullJO.
+                // The alreadyFinished flag is global and initializeGame clears it, so the game and
+                // prediction tables are built only once per round.
                 if (!GlobalVariablesManager.alreadyFinished)
                 {
                     JSONHandler.AddGame();

@@ -105,15 +105,14 @@ public static class GlobalVariablesManager
         coinsSpent = 0;
 
         //initially, the game is not finished
-        bool firstConnection = false;
+        alreadyFinished = false;
 
         numErrors = 0;
         startTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff",
                                     CultureInfo.InvariantCulture);
         endTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff",
                                     CultureInfo.InvariantCulture);
-        // This declares a local list, so the shared specimenObjects list is not cleared here.
-        List<SpecimenObject> specimenObjects = new List<SpecimenObject>();
+        specimenObjects = new List<SpecimenObject>();
     }
 
 

@@ -25,7 +25,9 @@ public class LoadSpecimen : MonoBehaviour {
         // Single touch only, so one finger drags one specimen at a time.
         Input.multiTouchEnabled = false;
        
-        
+        GlobalVariablesManager.selected_level = (GlobalVariablesManager.selected_difficulty - 1) * 3 + GlobalVariablesManager.selected_block;
+        GlobalVariablesManager.initializeGame(18);
+        JSONHandler.AddGameStart();
         InitializeScore();
 
         GlobalVariablesManager.setStartTime();
@@ -74,9 +76,9 @@ public class LoadSpecimen : MonoBehaviour {
 
             GameObject newObject = Instantiate (specimenGO, pos , transform.rotation);
 
-			// The prefab is expected to have child 0 as the category marker and child 1 as the
-			// specimen image.
-			Transform toBeRenamed = newObject.transform.GetChild(1);
+			// The prefab is expected to have child 0 as the category marker, child 1 as the result
+			// marker and child 2 as the specimen image.
+			Transform toBeRenamed = newObject.transform.GetChild(2);
 
 			Image img = toBeRenamed.GetComponent<Image>();
 			
@@ -111,7 +113,7 @@ public class LoadSpecimen : MonoBehaviour {
 
             }
 
-            // Records are appended to the existing list and not cleared here.
+            // Records are appended to the list that initializeGame cleared.
             GlobalVariablesManager.specimenObjects.Add(spo);
         }
     }

@@ -10,6 +10,7 @@ public class StartMenuScreen : MonoBehaviour
     {
         // Requires an object named "Text_Username" holding a TextMeshProUGUI.
         usernameText = GameObject.Find("Text_Username").GetComponent<TextMeshProUGUI>();
+        GlobalVariablesManager.Load();
         usernameText.text = GlobalVariablesManager.username;
     }
 

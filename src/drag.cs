@@ -65,7 +65,7 @@ public class drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         // Record the click before reparenting so the logged area is the item's original container.
         clickPosition = Camera.main.ScreenToWorldPoint(startPosition);
         Sprite sprite = transform.GetChild(2).GetComponent<Image>().sprite;
-        enterDatainTable(Constants.ACTION_CLICK, Constants.ACTOR_USER, Constants.getIntbyImageNameLevels(sprite.name), Constants.getTagbyCat(transform.parent.name),transform.localPosition.x, transform.localPosition.y,  objectPositionOnClick.x,  objectPositionOnClick.y);
+        enterDatainTable(Constants.ACTION_CLICK, Constants.ACTOR_USER, Constants.getIntbyImageName(sprite.name), Constants.getTagbyCat(transform.parent.name),transform.localPosition.x, transform.localPosition.y,  objectPositionOnClick.x,  objectPositionOnClick.y);
         
         // Moving to the root lets the item be drawn above every panel while it is dragged.
         this.transform.SetParent(this.transform.root);
@@ -116,7 +116,7 @@ public class drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         mousePosition = new Vector3(Input.mousePosition.x, Input.mousePosition.y, distance);
         releasePosition = Camera.main.ScreenToWorldPoint(mousePosition);
         Sprite sprite = transform.GetChild(2).GetComponent<Image>().sprite;
-        enterDatainTable(Constants.ACTION_RELEASE, Constants.ACTOR_USER, Constants.getIntbyImageNameLevels(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y, releasePosition.x,  releasePosition.y);
+        enterDatainTable(Constants.ACTION_RELEASE, Constants.ACTOR_USER, Constants.getIntbyImageName(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y, releasePosition.x,  releasePosition.y);
         
         // A revealed item always returns to its own category, whatever it was dropped on.
         if (cat1preselected || cat2preselected)
@@ -128,18 +128,18 @@ public class drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         if (transform.parent.name == "Screen_Panel" || transform.parent.name == "Coins" || transform.parent.name == "BtnEndGame" || transform.parent.name == "Canvas")
         { 
             Debug.Log("Worng area: moving bug back to original position");
-            enterDatainTable(Constants.ACTION_CLICK, Constants.ACTOR_LAB, Constants.getIntbyImageNameLevels(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  transform.position.x,  transform.position.y);
+            enterDatainTable(Constants.ACTION_CLICK, Constants.ACTOR_LAB, Constants.getIntbyImageName(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  transform.position.x,  transform.position.y);
         
             this.transform.SetParent(startParent);
             this.transform.position= startPosition;
-            enterDatainTable(Constants.ACTION_RELEASE, Constants.ACTOR_LAB, Constants.getIntbyImageNameLevels(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  transform.position.x,  transform.position.y);
+            enterDatainTable(Constants.ACTION_RELEASE, Constants.ACTOR_LAB, Constants.getIntbyImageName(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  transform.position.x,  transform.position.y);
         
         }
         // when bug is released in lab area
         if (transform.parent.name == "Laboratory")
         {
             Vector3 newPosbyLab = new Vector3();
-            enterDatainTable(Constants.ACTION_CLICK, Constants.ACTOR_LAB, Constants.getIntbyImageNameLevels(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  releasePosition.x,  releasePosition.y);
+            enterDatainTable(Constants.ACTION_CLICK, Constants.ACTOR_LAB, Constants.getIntbyImageName(sprite.name), Constants.getTagbyCat(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  releasePosition.x,  releasePosition.y);
         
             // Each lab query costs one coin.
             updateScore(1);
@@ -186,7 +186,7 @@ public class drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 GlobalVariablesManager.incrementNumCat2();
             }
              // Logged after reparenting, so the area is the category the lab chose.
-             enterDatainTable(Constants.ACTION_RELEASE, Constants.ACTOR_LAB, Constants.getIntbyImageNameLevels(sprite.name), Constants.getCatIntbyString(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  newPosbyLab.x,  newPosbyLab.y);
+             enterDatainTable(Constants.ACTION_RELEASE, Constants.ACTOR_LAB, Constants.getIntbyImageName(sprite.name), Constants.getCatIntbyString(transform.parent.name), transform.localPosition.x, transform.localPosition.y,  newPosbyLab.x,  newPosbyLab.y);
         }
 
     Debug.Log("Transform Parent Name: " + transform.parent.name);
@@ -275,7 +275,7 @@ private void AnimateCoinLoss()
         
         TMPBugsSorted.text="BUGS SORTED: "+bugsSorted+"/"+GlobalVariablesManager.coinsTotal;
         TMPBudgetLeft.text= "BUDGET LEFT: "+GlobalVariablesManager.coins + " cOINS";
-        button_finish=GameObject.Find("BtnEndGame");
+        GlobalVariablesManager.button_finish=GameObject.Find("BtnEndGame");
         
     }
 
