@@ -116,14 +116,13 @@ public class DragDemo : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             AnimateCoinLoss();
             GlobalVariablesManager.demo_coins--;
             LoadDemo.score.text= " x"+GlobalVariablesManager.demo_coins;
-            // Only the item named for the current step moves on to the next step. Its fixed
-            // position is set before reparenting with worldPositionStays false, so it becomes a
-            // local position.
+            // Only the item named for the current step moves on to the next step. Its fixed local
+            // position is set before reparenting with worldPositionStays false, so it stays local.
             if(GlobalVariablesManager.demo_instruction_mode==1 && this.gameObject.name == go_sq_1.name)
             {
             //Go to instrution 2
             newPosbyLab  = new Vector3(400,300, distance);
-            transform.position= newPosbyLab;
+            transform.localPosition= newPosbyLab;
             this.transform.SetParent(GameObject.Find(AREA_CAT1).transform,false);
             Instruction2();
             }
@@ -131,7 +130,7 @@ public class DragDemo : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             {
             //Go to instrution 3
             newPosbyLab  = new Vector3(420,300, distance);
-            transform.position= newPosbyLab;
+            transform.localPosition= newPosbyLab;
             this.transform.SetParent(GameObject.Find(AREA_CAT2).transform,false);
             
             Instruction3();

@@ -129,7 +129,7 @@ public static class GlobalVariablesManager
                                     CultureInfo.InvariantCulture);
         endTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff",
                                     CultureInfo.InvariantCulture);
-        List<SpecimenObject> specimenObjects = new List<SpecimenObject>();
+        specimenObjects = new List<SpecimenObject>();
     }
 
 

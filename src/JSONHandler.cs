@@ -46,12 +46,12 @@ public static class JSONHandler
         action_JO.Add(JSONlabels.ACTOR, actor);
         action_JO.Add(JSONlabels.OBJECT_ID, objectId);
         action_JO.Add(JSONlabels.AREA, area);
-        // The "N9" format follows the current culture and adds group separators, so these values
-        // are text and not JSON numbers.
-        action_JO.Add(JSONlabels.LOCAL_POSITION_X, localPosX.ToString("N9"));
-        action_JO.Add(JSONlabels.LOCAL_POSITION_Y, localPosY.ToString("N9"));
-        action_JO.Add(JSONlabels.GLOBAL_POSITION_X, globalPosX.ToString("N9"));
-        action_JO.Add(JSONlabels.GLOBAL_POSITION_Y, globalPosY.ToString("N9"));
+        // Nine decimals in the invariant culture with no group separators, as text and not JSON
+        // numbers.
+        action_JO.Add(JSONlabels.LOCAL_POSITION_X, localPosX.ToString("F9", CultureInfo.InvariantCulture));
+        action_JO.Add(JSONlabels.LOCAL_POSITION_Y, localPosY.ToString("F9", CultureInfo.InvariantCulture));
+        action_JO.Add(JSONlabels.GLOBAL_POSITION_X, globalPosX.ToString("F9", CultureInfo.InvariantCulture));
+        action_JO.Add(JSONlabels.GLOBAL_POSITION_Y, globalPosY.ToString("F9", CultureInfo.InvariantCulture));
 
         //update the global actions container
         allActionsJO.Add(new JProperty(actionID.ToString(), action_JO));
@@ -72,7 +72,7 @@ public static class JSONHandler
         gameStartJO.Add(JSONlabels.USER_ID, GlobalVariablesManager.userid);
         gameStartJO.Add(JSONlabels.LEVEL_ID, GlobalVariablesManager.selected_level); //block (queries) is level in server db
         gameStartJO.Add(JSONlabels.COINS_TOTAL, GlobalVariablesManager.coinsTotal);
-        gameStartJO.Add(JSONlabels.COINS_SPENT, GlobalVariablesManager.coinsTotal);
+        gameStartJO.Add(JSONlabels.COINS_SPENT, coinsSpent);
         gameStartJO.Add(JSONlabels.COINS_GAINED, 0);
         gameStartJO.Add(JSONlabels.START_TIME, GlobalVariablesManager.startTime);
     }
@@ -113,8 +113,8 @@ public static class JSONHandler
             each_prediction.Add(JSONlabels.PREDICTED_CLASS, GlobalVariablesManager.specimenObjects[i].predictedClass);
             each_prediction.Add(JSONlabels.IMAGE, GlobalVariablesManager.specimenObjects[i].imageName);
             each_prediction.Add(JSONlabels.ACTOR, GlobalVariablesManager.specimenObjects[i].labSorted);
-            each_prediction.Add(JSONlabels.START_POSITION_X, GlobalVariablesManager.specimenObjects[i].startPosition_x.ToString("N9"));
-            each_prediction.Add(JSONlabels.START_POSITION_Y, GlobalVariablesManager.specimenObjects[i].startPosition_y.ToString("N9"));
+            each_prediction.Add(JSONlabels.START_POSITION_X, GlobalVariablesManager.specimenObjects[i].startPosition_x.ToString("F9", CultureInfo.InvariantCulture));
+            each_prediction.Add(JSONlabels.START_POSITION_Y, GlobalVariablesManager.specimenObjects[i].startPosition_y.ToString("F9", CultureInfo.InvariantCulture));
 
             // Predictions are keyed by list position, starting at "0", and not by object id.
             PredictionJO.Add(new JProperty(i.ToString(), each_prediction));

@@ -68,8 +68,11 @@ public class MenuTests : PlayerTest
     public void TutorialGuidesFourStepsAndGradesEachShape()
     {
         Player.Start();
+        GlobalVariablesManager.specimenObjects.Add(new SpecimenObject());
         Run("click Button_Tutorial", "drag Image_sq_1 Lab");
+        Assert.Empty(GlobalVariablesManager.specimenObjects);
         Assert.Equal((" x5", "Cat1", 2), (Text("Coins_Demo"), GameObject.Find("Image_sq_1").transform.parent.name, GlobalVariablesManager.demo_instruction_mode));
+        Assert.Equal((400f, 300f), (GameObject.Find("Image_sq_1").transform.localPosition.x, GameObject.Find("Image_sq_1").transform.localPosition.y));
         Run("drag Image_cir_2 Lab");
         Assert.Equal((" x4", "Cat2", 3), (Text("Coins_Demo"), GameObject.Find("Image_cir_2").transform.parent.name, GlobalVariablesManager.demo_instruction_mode));
         Assert.Null(GameObject.Find("Button_intro_Finish"));

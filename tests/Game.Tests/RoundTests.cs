@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -16,9 +17,11 @@ public class RoundTests : PlayerTest
     [Fact]
     public void RoundWithLabQuerySortsFinishesAndUploads()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         StartServer();
         StartRound();
         Assert.Equal((18, " x18"), (GameObject.Find("Unsorted").transform.childCount, Text("Coins")));
+        Assert.Equal(0, (int)JSONHandler.gameStartJO["coinsSpent"]);
         Run("click BtnEndGame");
         Assert.Equal(Constants.DIALOG_FINISH_TITLE, MNPopup.shown.title);
         Run("popup OK");
@@ -42,6 +45,9 @@ public class RoundTests : PlayerTest
         Assert.Equal(2, (int)session["predictions"].Values().Single(p => (string)p["image"] == "img_01_1")["predictedClass"]);
         Assert.Contains(session["actions"].Values(), a => (int)a["action"] == Constants.ACTION_CLICK && (int)a["objectID"] == 10);
         Assert.Contains(session["actions"].Values(), a => (int)a["action"] == Constants.ACTION_RELEASE && (int)a["objectID"] == 10);
+        Assert.Contains(session["actions"].Values(), a => (string)a["globalPosition_y"] == "-5.000000000");
+        Assert.DoesNotContain(session["predictions"].Values(), p => ((string)p["startPosition_x"]).Contains(','));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
         Assert.Equal("Quit", Text("FinishButtonText"));
         Run("click BtnEndGame");
