@@ -343,8 +343,8 @@ public class FinishGame : MonoBehaviour
 
         UnityWebRequest www = new UnityWebRequest(postAddress, "POST");
         byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(jsonString);
-        www.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
-        www.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        www.uploadHandler = new UploadHandlerRaw(bodyRaw);
+        www.downloadHandler = new DownloadHandlerBuffer();
         www.SetRequestHeader("Content-Type", "application/json");
         yield return www.SendWebRequest();
 
@@ -373,8 +373,8 @@ public class FinishGame : MonoBehaviour
 
 
         byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(jsonString);
-        www.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
-        www.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        www.uploadHandler = new UploadHandlerRaw(bodyRaw);
+        www.downloadHandler = new DownloadHandlerBuffer();
         www.SetRequestHeader("Content-Type", "application/json");
         yield return www.SendWebRequest();
 

@@ -169,11 +169,11 @@ public static class GlobalVariablesManager
 
     public static float getSortedNumCat1F()
     {
-        return (float)sortedNumCat1;
+        return sortedNumCat1;
     }
     public static float getSortedNumCat2F()
     {
-        return (float)sortedNumCat2;
+        return sortedNumCat2;
     }
 
     public static int Save()

@@ -66,8 +66,8 @@ public class LoadSpecimen : MonoBehaviour {
 
 			// Five per row. Example: i = 7 gives column 2 and row 1, so the position is x = 0.0
 			// and y = 0.3.
-			xCount =  (float)i % 5 ;
-			yCount = Mathf.Floor((float)(i / 5));
+			xCount =  i % 5 ;
+			yCount = Mathf.Floor(i / 5);
 
 			Vector3 pos = new Vector3 (-2.5f + xCount * 1.25f, 1.5f + yCount * -1.2f, 0f);
 
