@@ -241,8 +241,6 @@ public class FinishGame : MonoBehaviour
 
                 finishedGame = true;
 
-                // create an empty json which we will upload in JSONHandler.CombineTablesJO()
-                var responseString = string.Empty;
 
 
                 // The player file is written before the upload, so ids stay stored even if the
@@ -258,7 +256,7 @@ public class FinishGame : MonoBehaviour
                     JSONHandler.AddGame();
                     JSONHandler.AddPrediction();
 
-                    responseString = JSONHandler.CombineTablesJO();
+                    JSONHandler.CombineTablesJO();
 
                     GlobalVariablesManager.alreadyFinished = true;
                 }

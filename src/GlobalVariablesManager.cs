@@ -122,7 +122,6 @@ public static class GlobalVariablesManager
         demo_coins = initialScore;
         demo_coinsGained = 0;
         demo_coinsSpent = 0;
-        bool firstConnection = false;
 
         numErrors = 0;
         startTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff",

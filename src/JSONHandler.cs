@@ -65,14 +65,11 @@ public static class JSONHandler
         // Starting a game clears the action log, so each upload holds only that game's actions.
         allActionsJO = new JObject();
 
-        int coinsGained = GlobalVariablesManager.coinsGained;
-        int coinsSpent = GlobalVariablesManager.coinsSpent;
-
         gameStartJO.Add(JSONlabels.GAME_ID, GlobalVariablesManager.gameid);
         gameStartJO.Add(JSONlabels.USER_ID, GlobalVariablesManager.userid);
         gameStartJO.Add(JSONlabels.LEVEL_ID, GlobalVariablesManager.selected_level); //block (queries) is level in server db
         gameStartJO.Add(JSONlabels.COINS_TOTAL, GlobalVariablesManager.coinsTotal);
-        gameStartJO.Add(JSONlabels.COINS_SPENT, coinsSpent);
+        gameStartJO.Add(JSONlabels.COINS_SPENT, GlobalVariablesManager.coinsSpent);
         gameStartJO.Add(JSONlabels.COINS_GAINED, 0);
         gameStartJO.Add(JSONlabels.START_TIME, GlobalVariablesManager.startTime);
     }
@@ -84,15 +81,12 @@ public static class JSONHandler
         gameJO = new JObject();
         Debug.Log("AddGame func: gameid: " + GlobalVariablesManager.gameid);
 
-        int coinsGained = GlobalVariablesManager.coinsGained;
-        int coinsSpent = GlobalVariablesManager.coinsSpent;
-
         gameJO.Add(JSONlabels.GAME_ID, GlobalVariablesManager.gameid);
         gameJO.Add(JSONlabels.USER_ID, GlobalVariablesManager.userid);
         gameJO.Add(JSONlabels.LEVEL_ID, GlobalVariablesManager.selected_level); //block (queries) is level in server db
         gameJO.Add(JSONlabels.COINS_TOTAL, GlobalVariablesManager.coinsTotal);
-        gameJO.Add(JSONlabels.COINS_SPENT, coinsSpent);
-        gameJO.Add(JSONlabels.COINS_GAINED, coinsGained);
+        gameJO.Add(JSONlabels.COINS_SPENT, GlobalVariablesManager.coinsSpent);
+        gameJO.Add(JSONlabels.COINS_GAINED, GlobalVariablesManager.coinsGained);
         gameJO.Add(JSONlabels.START_TIME, GlobalVariablesManager.startTime);
         gameJO.Add(JSONlabels.END_TIME, GlobalVariablesManager.endTime); //updated at end of game 
     }
