@@ -141,7 +141,7 @@ public class FinishGame : MonoBehaviour
 
                         // The decision is recorded whether it is right or wrong, so predictedClass
                         // always holds the area where the player put the item.
-                        updateSpecimenInListbyDecision(subject_object, 1);
+                        updateSpecimenInListbyDecision(subject_object, Constants.CATEGORY_1);
 
                     }
                     else
@@ -150,7 +150,7 @@ public class FinishGame : MonoBehaviour
                         pictureImage.sprite = checkSymbol;
 
 
-                        updateSpecimenInListbyDecision(subject_object, 1);
+                        updateSpecimenInListbyDecision(subject_object, Constants.CATEGORY_1);
 
                         // On a correct item the marker is given zero alpha, so only wrong
                         // placements stay visible.
@@ -174,7 +174,7 @@ public class FinishGame : MonoBehaviour
                         numErrors += 1;
                         pictureImage.sprite = checkRed;
 
-                        updateSpecimenInListbyDecision(subject_object, 2);
+                        updateSpecimenInListbyDecision(subject_object, Constants.CATEGORY_2);
 
                     }
 
@@ -182,7 +182,7 @@ public class FinishGame : MonoBehaviour
                     {
 
                         pictureImage.sprite = checkSymbol;
-                        updateSpecimenInListbyDecision(subject_object, 2);
+                        updateSpecimenInListbyDecision(subject_object, Constants.CATEGORY_2);
                         pictureImage.color = new Color(1f, 1f, 1f, 0f);
                     }
 

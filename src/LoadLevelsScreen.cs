@@ -84,7 +84,7 @@ public class LoadLevelsScreen : MonoBehaviour
             // Unlocking stops at the first block with fewer than 5 games. Example: counts
             // 5,5,2,... unlock indices 0 to 3, because the block after the last finished one opens
             // too. The bound i < 8 keeps i + 1 inside the nine entries.
-            while (i < 8 && game_numbers[i] >= 5 )
+            while (i < 8 && game_numbers[i] >= TOTAL_GAMES_IN_EACH_BLOCK )
             {
                     i++;
                     is_active[i] = true;
@@ -322,25 +322,25 @@ public class LoadLevelsScreen : MonoBehaviour
 
 
 
-            Text_Game_e1.text = "Games: " + System.Math.Min(5,games_e1) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_e1.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_e1) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             // Float division 0/0 gives NaN for an unplayed block, and ToCleanString turns that
             // into "0". Example: 17 coins over 5 games shows "3.4".
             Text_Ef_e1.text = "Coins: " + ToCleanString(coins_e1/games_e1) +" avg.";
-            Text_Game_e2.text = "Games: " + System.Math.Min(5, games_e2) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_e2.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_e2) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_e2.text = "Coins: " + ToCleanString(coins_e2 / games_e2) + " avg.";
-            Text_Game_e3.text = "Games: " + System.Math.Min(5, games_e3) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_e3.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_e3) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_e3.text = "Coins: " + ToCleanString(coins_e3 / games_e3) + " avg.";
-            Text_Game_m1.text = "Games: " + System.Math.Min(5, games_m1) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_m1.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_m1) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_m1.text = "Coins: " + ToCleanString(coins_m1 / games_m1) + " avg.";
-            Text_Game_m2.text = "Games: " + System.Math.Min(5, games_m2) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_m2.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_m2) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_m2.text = "Coins: " + ToCleanString(coins_m2 / games_m2) + " avg.";
-            Text_Game_m3.text = "Games: " + System.Math.Min(5, games_m3) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_m3.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_m3) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_m3.text = "Coins: " + ToCleanString(coins_m3 / games_m3) + " avg.";
-            Text_Game_h1.text = "Games: " + System.Math.Min(5, games_h1) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_h1.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_h1) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_h1.text = "Coins: " + ToCleanString(coins_h1 / games_h1) + " avg.";
-            Text_Game_h2.text = "Games: " + System.Math.Min(5, games_h2) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_h2.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_h2) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_h2.text = "Coins: " + ToCleanString(coins_h2 / games_h2) + " avg.";
-            Text_Game_h3.text = "Games: " + System.Math.Min(5, games_h3) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
+            Text_Game_h3.text = "Games: " + System.Math.Min(TOTAL_GAMES_IN_EACH_BLOCK, games_h3) + " of " + TOTAL_GAMES_IN_EACH_BLOCK;
             Text_Ef_h3.text = "Coins: " + ToCleanString(coins_h3 / games_h3) + " avg.";
 
 

@@ -101,15 +101,15 @@ public class LoadSpecimen : MonoBehaviour {
 
             if (fileName.EndsWith("_1" ))
             {   
-                newObject.tag = Constants.getCatStringbyInt(1);
+                newObject.tag = Constants.getCatStringbyInt(Constants.CATEGORY_1);
 				category.sprite = cat1_sprite;
-                spo.realClass = 1;
+                spo.realClass = Constants.CATEGORY_1;
             }
             else if (fileName.EndsWith("_2" ))
             {
-                    newObject.tag = Constants.getCatStringbyInt(2);
+                    newObject.tag = Constants.getCatStringbyInt(Constants.CATEGORY_2);
                     category.sprite = cat2_sprite;
-                    spo.realClass = 2;
+                    spo.realClass = Constants.CATEGORY_2;
 
             }
 
