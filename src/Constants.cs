@@ -99,8 +99,8 @@ public static class Constants
     {
         // Reads the two characters at index 4 and 5 as a number; a name shorter than six
         // characters throws, and non-digits there make int.Parse throw.
-        string description = imgname.Substring(4, 2);
-        return int.Parse(description);
+        string numberText = imgname.Substring(4, 2);
+        return int.Parse(numberText);
     }
 
     public static int getIntbyImageNameLevels(string imgname)
@@ -109,8 +109,8 @@ public static class Constants
         // no underscore pos is -1 and the whole name is parsed.
         int pos = imgname.IndexOf('_');
         int len = imgname.Length-pos-1;
-        string description = imgname.Substring(pos + 1, len);
-        return int.Parse(description);
+        string numberText = imgname.Substring(pos + 1, len);
+        return int.Parse(numberText);
     }
 
 

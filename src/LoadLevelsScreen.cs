@@ -174,13 +174,13 @@ public class LoadLevelsScreen : MonoBehaviour
 
             foreach (JObject single_game in games_played_JArray)
             {
-                int level = int.Parse(single_game.GetValue(Constants.JSON_DIFFICULTY).ToString());
+                int difficulty = int.Parse(single_game.GetValue(Constants.JSON_DIFFICULTY).ToString());
                 int block = int.Parse(single_game.GetValue(Constants.JSON_BLOCK_ID).ToString());
                 int coins = int.Parse(single_game.GetValue(Constants.JSON_COINS_GAINED).ToString());
 
-                Debug.Log("difficulty: " + level + " block: " + block);
+                Debug.Log("difficulty: " + difficulty + " block: " + block);
 
-                if (level == 1) {
+                if (difficulty == 1) {
                     if (block == 1)
                     {
                         // Only the first 5 games of a block add to the count and the coins, so the
@@ -209,7 +209,7 @@ public class LoadLevelsScreen : MonoBehaviour
                     }
                 }
 
-                if (level == 2)
+                if (difficulty == 2)
                 {
                     if (block == 1)
                     {
@@ -236,7 +236,7 @@ public class LoadLevelsScreen : MonoBehaviour
                         }
                     }
                 }
-                if (level == 3)
+                if (difficulty == 3)
                 {
                     if (block == 1)
                     {

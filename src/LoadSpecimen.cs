@@ -42,14 +42,14 @@ public class LoadSpecimen : MonoBehaviour {
 
         // The name suffix "_1" or "_2" is the true category, which is read further down to set the
         // tag and realClass.
-        string[] arrSS = {"img_01_1", "img_02_1", "img_03_1", "img_04_1", "img_05_1", "img_06_1", "img_07_1", "img_08_1", "img_09_1"
+        string[] imageNames = {"img_01_1", "img_02_1", "img_03_1", "img_04_1", "img_05_1", "img_06_1", "img_07_1", "img_08_1", "img_09_1"
         , "img_10_2", "img_11_2", "img_12_2", "img_13_2", "img_14_2", "img_15_2", "img_16_2", "img_17_2", "img_18_2" };
         Random rnd = new Random();
-        List<string> list = new List<string>(arrSS);
+        List<string> list = new List<string>(imageNames);
         // Shuffles by sorting on random keys, giving a new order each round.
-        var ss = list.OrderBy(item => rnd.Next()).ToList();
+        var shuffledNames = list.OrderBy(item => rnd.Next()).ToList();
 
-        int numberOfObjects = arrSS.Length;
+        int numberOfObjects = imageNames.Length;
         
 		Debug.Log("filenames list size");
 		List<Sprite> spriteList = new List<Sprite>(new Sprite[numberOfObjects]);
@@ -61,7 +61,7 @@ public class LoadSpecimen : MonoBehaviour {
 
             SpecimenObject spo = new SpecimenObject();
 
-			fileName = ss[i];
+			fileName = shuffledNames[i];
 	           spriteList[i] = Resources.Load<Sprite>(filePath + fileName); 
 
 			// Five per row. Example: i = 7 gives column 2 and row 1, so the position is x = 0.0
@@ -84,7 +84,7 @@ public class LoadSpecimen : MonoBehaviour {
 			
 			img.sprite = spriteList[i];
             // Renames the loaded sprite asset itself. The object id below is taken from this name.
-            img.sprite.name = ss[i] ;
+            img.sprite.name = shuffledNames[i] ;
 
           
             spo.imageName = img.sprite.name;
